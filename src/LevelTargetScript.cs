@@ -327,7 +327,7 @@ public class LevelTargetScript : MonoBehaviour
             if (PlayerPrefs.GetInt("BarCode" + StaticVariables.CatergorySelect) == 0)
             {
                 BarCodeMenu.SetActive(true);
-                if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
+                if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 700)
                 {
                     BarCodeMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
                     BuyNowBtn.SetActive(false);
@@ -348,7 +348,7 @@ public class LevelTargetScript : MonoBehaviour
                 if (PlayerPrefs.GetInt("NFC1") == 0)
                 {
                     NFCMEnu.SetActive(true);
-                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 700)
+                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
                         NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
@@ -367,7 +367,7 @@ public class LevelTargetScript : MonoBehaviour
                 if (PlayerPrefs.GetInt("NFC2") == 0)
                 {
                     NFCMEnu.SetActive(true);
-                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 700)
+                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
                         NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
@@ -386,7 +386,7 @@ public class LevelTargetScript : MonoBehaviour
                 if (PlayerPrefs.GetInt("NFC3") == 0)
                 {
                     NFCMEnu.SetActive(true);
-                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 700)
+                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
                         NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);

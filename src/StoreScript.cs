@@ -445,14 +445,14 @@ public class StoreScript : MonoBehaviour, IinAppPurchaseEvents
             CoinsBuyBtn.SetActive(false);
             NotEnoughText.SetActive(false);
         }
-        else if(StaticVariables.CurrentLevel == 5 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 1000)
+        else if(StaticVariables.CurrentLevel == 5 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 700)
         {
             BarCodeMenu.transform.GetChild(2).transform.gameObject.SetActive(true);
             BuyNowBtn.SetActive(true);
             CoinsBuyBtn.SetActive(false);
             NotEnoughText.SetActive(false);
         }
-        else if (StaticVariables.CurrentLevel == 8 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 700)
+        else if (StaticVariables.CurrentLevel == 8 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 1000)
         {
             NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(true);
             BuyNowBtn.SetActive(true);

@@ -27,4 +27,22 @@ public class JobTests : GameTest
         Assert.Contains("log: play PopupSound", lines);
         Assert.Contains("log: analytics Category2Level3", lines);
     }
+
+    [Fact]
+    public void BuyNowUnlocksTheBarcodeMachineForItsPrice()
+    {
+        Start(1, 5, "TotalCoins1=800");
+        Assert.True(Shown("BuyNowBtn") && Shown("BarCodeMenu/2"));
+        Assert.False(Shown("NotEnoughText"));
+
+        Tap("BuyNow");
+
+        Assert.Equal(100, Pref("TotalCoins1"));
+        Assert.Equal(1, Pref("BarCode1"));
+        Assert.Equal("100", TextOf("TotalCoinsText"));
+        Assert.False(Shown("ScreenMonitor"));
+        Assert.True(Shown("BarCodeMachineIcon"));
+        Assert.False(Shown("unlockPopup"));
+        Assert.Equal(new Vector3(0, 0, 0), At("LevelTargetPopup"));
+    }
 }
