@@ -73,6 +73,8 @@ public class Layout
         {
             obj = Widget(name);
             obj.SetActive(!Hidden.Contains(name));
+            // The Start button waits for enough bags: Start and BagButtons make it interactable.
+            obj.GetComponent<Button>().interactable = name != "StartBtn";
             if (Sliding.Contains(name))
             {
                 obj.transform.localPosition = new Vector3(0f, -800f, 0f);
