@@ -106,8 +106,6 @@ public class Layout
         }
     }
 
-    static bool Visible(GameObject obj) => obj.activeSelf && (obj.transform.parent == null || Visible(obj.transform.parent.gameObject));
-
     static IEnumerable<(string key, string value)> Properties(GameObject obj)
     {
         Text text = obj.GetComponent<Text>();
@@ -137,7 +135,7 @@ public class Layout
         var state = new Dictionary<string, string>();
         foreach (GameObject obj in Engine.Objects)
         {
-            state[obj.name] = Visible(obj) ? "shown" : "hidden";
+            state[obj.name] = obj.activeInHierarchy ? "shown" : "hidden";
             foreach ((string key, string value) in Properties(obj))
             {
                 state[obj.name + " " + key] = value;
@@ -148,9 +146,9 @@ public class Layout
         {
             state["StaticVariables." + field.Name] = field.GetValue(null).ToString();
         }
-        foreach (string[] pair in (System.IO.File.Exists("PlayerPrefs.txt") ? System.IO.File.ReadAllLines("PlayerPrefs.txt") : new string[0]).Select(l => l.Split('=')))
+        foreach (KeyValuePair<string, int> pref in PlayerPrefs.Read())
         {
-            state["PlayerPrefs " + pair[0]] = pair[1];
+            state["PlayerPrefs " + pref.Key] = pref.Value.ToString();
         }
         return state;
     }
@@ -167,7 +165,7 @@ public class Layout
     {
         Engine.Run(3.5f);
         List<string> lines = TakeLog();
-        foreach (GameObject obj in Engine.Objects.Where(Visible))
+        foreach (GameObject obj in Engine.Objects.Where(o => o.activeInHierarchy))
         {
             string[] set = Properties(obj).Where(p => !Defaults.Contains(p.value)).Select(p => p.key + " " + p.value).ToArray();
             lines.Add("shows " + obj.name + (set.Length > 0 ? ": " + string.Join(", ", set) : ""));

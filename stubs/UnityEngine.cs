@@ -169,7 +169,7 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
         public bool activeSelf => active;
-        internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => active = value;
 
@@ -308,7 +308,8 @@ namespace UnityEngine
     {
         const string FileName = "PlayerPrefs.txt";
 
-        static Dictionary<string, int> Read()
+        /// <summary>Every saved key and value; the host reads it too, to report the save.</summary>
+        public static Dictionary<string, int> Read()
         {
             var values = new Dictionary<string, int>();
             if (File.Exists(FileName))
