@@ -1240,7 +1240,7 @@ public class LevelTargetScript : MonoBehaviour
         StartCoroutine("PopupReverseAnimStore", StorePopup);
         // SelectStoreBtnActive waits 1 s, longer than the 0.52 s reverse slide. This way the store
         // resets to its main page while it is already off-screen.
-        StartCoroutine("SelectStoreBtnActive", StorePopup);
+        StartCoroutine("SelectStoreBtnActive");
 
         if (StaticVariables.CatergorySelect == 1)
         {

@@ -140,7 +140,16 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Call(methodName, null));
 
-        public void StartCoroutine(string methodName, object value) => StartCoroutine((IEnumerator)Call(methodName, value));
+        /// <summary>As in Unity, a coroutine that takes no parameter is not started when given a value.</summary>
+        public void StartCoroutine(string methodName, object value)
+        {
+            if (GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetParameters().Length == 0)
+            {
+                Engine.Log.Add("error: " + methodName + " takes no parameter, so it was not started");
+                return;
+            }
+            StartCoroutine((IEnumerator)Call(methodName, value));
+        }
 
         /// <summary>Runs the coroutine up to its first yield now; the frame loop resumes it.</summary>
         public void StartCoroutine(IEnumerator routine)
