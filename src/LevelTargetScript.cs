@@ -319,11 +319,29 @@ public class LevelTargetScript : MonoBehaviour
                     StartCoroutine("PopupAnimation2", LevelTargetPopup);
                 }
             }
+            else if (StaticVariables.CatergorySelect == 4 || StaticVariables.CatergorySelect == 5)
+            {
+                if (PlayerPrefs.GetInt("AtmCard" + StaticVariables.CatergorySelect) == 0)
+                {
+                    AtmMenu.SetActive(true);
+                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 500)
+                    {
+                        AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        BuyNowBtn.SetActive(false);
+                        CoinsBuyBtn.SetActive(true);
+                        NotEnoughText.SetActive(true);
+                    }
+                    unlockPopup.SetActive(true);
+                }
+                else if (PlayerPrefs.GetInt("AtmCard" + StaticVariables.CatergorySelect) == 1)
+                {
+                    StartCoroutine("PopupAnimation2", LevelTargetPopup);
+                }
+            }
         }
         else if (StaticVariables.CurrentLevel == 5)
         {
-            // Barcode uses a key built from the category number, so it covers every category. The
-            // ATM and NFC blocks here list categories 1 to 3 only.
+            // Barcode uses a key built from the category number, so it covers every category.
             if (PlayerPrefs.GetInt("BarCode" + StaticVariables.CatergorySelect) == 0)
             {
                 BarCodeMenu.SetActive(true);
@@ -396,6 +414,25 @@ public class LevelTargetScript : MonoBehaviour
                     unlockPopup.SetActive(true);
                 }
                 else if (PlayerPrefs.GetInt("NFC3") == 1)
+                {
+                    StartCoroutine("PopupAnimation2", LevelTargetPopup);
+                }
+            }
+            else if (StaticVariables.CatergorySelect == 4 || StaticVariables.CatergorySelect == 5)
+            {
+                if (PlayerPrefs.GetInt("NFC" + StaticVariables.CatergorySelect) == 0)
+                {
+                    NFCMEnu.SetActive(true);
+                    if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
+                    {
+                        NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        BuyNowBtn.SetActive(false);
+                        CoinsBuyBtn.SetActive(true);
+                        NotEnoughText.SetActive(true);
+                    }
+                    unlockPopup.SetActive(true);
+                }
+                else if (PlayerPrefs.GetInt("NFC" + StaticVariables.CatergorySelect) == 1)
                 {
                     StartCoroutine("PopupAnimation2", LevelTargetPopup);
                 }

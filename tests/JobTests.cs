@@ -28,6 +28,11 @@ public class JobTests : GameTest
         Assert.Equal(new Vector3(0, -800, 0), At("LevelTargetPopup"));
         Assert.Contains("log: play PopupSound", lines);
         Assert.Contains("log: analytics Category2Level3", lines);
+
+        Start(4, 3);
+        Assert.True(Shown("unlockPopup") && Shown("AtmMenu") && Shown("NotEnoughText"));
+        Start(5, 8, "NFC5=1");
+        Assert.Equal(new Vector3(0, 0, 0), At("LevelTargetPopup"));
     }
 
     [Fact]
