@@ -127,10 +127,12 @@ namespace UnityEngine
         /// </summary>
         internal bool Call(string methodName, object value, out object result)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo method = Method(methodName);
             result = method?.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
             return method != null;
         }
+
+        MethodInfo Method(string methodName) => GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
         internal object Call(string methodName, object value)
         {
@@ -143,7 +145,7 @@ namespace UnityEngine
         /// <summary>As in Unity, a coroutine that takes no parameter is not started when given a value.</summary>
         public void StartCoroutine(string methodName, object value)
         {
-            if (GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetParameters().Length == 0)
+            if (Method(methodName)?.GetParameters().Length == 0)
             {
                 Engine.Log.Add("error: " + methodName + " takes no parameter, so it was not started");
                 return;
