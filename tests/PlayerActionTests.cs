@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test a job of JOBS.md, started as the example starts it.</summary>
-public class JobTests : GameTest
+/// <summary>One short test for each thing the player does, started as the example starts it.</summary>
+public class PlayerActionTests : GameTest
 {
     [Fact]
     public void OpeningTheGoalsScreenShowsTheLevelGoalsCountersAndTheUnlockPopup()
