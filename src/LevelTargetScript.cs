@@ -104,13 +104,11 @@ public class LevelTargetScript : MonoBehaviour
         }
         
 
-        int targetAmount;
         // The start gate compares the bags owned in this category against the level's customer
         // count. With 8 bags and 10 customers, the bag button is greyed and Start keeps the
         // interactable state it has in the scene. BagButtons enables Start once the count is
         // reached.
-        targetAmount = PlayerPrefs.GetInt("Bags" + StaticVariables.CatergorySelect);
-        if (targetAmount < StaticVariables.TotalCusomtersInLevel[StaticVariables.CurrentLevel - 1])
+        if (PlayerPrefs.GetInt("Bags" + StaticVariables.CatergorySelect) < StaticVariables.TotalCusomtersInLevel[StaticVariables.CurrentLevel - 1])
         {
             BagBtn.GetComponent<Image>().color = new Color32(100, 100, 100, 255);
             
@@ -892,9 +890,7 @@ public class LevelTargetScript : MonoBehaviour
             PlayerPrefs.SetInt("Bags" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("Bags" + StaticVariables.CatergorySelect) + 1);
             BagsText.GetComponent<Text>().text = PlayerPrefs.GetInt("Bags" + StaticVariables.CatergorySelect).ToString();
             TopBagsText.GetComponent<Text>().text = PlayerPrefs.GetInt("Bags" + StaticVariables.CatergorySelect).ToString();
-            int totalCoins;
-            totalCoins = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect);
-            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, totalCoins - 10);
+            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) - 10);
             TotalCoinsText.GetComponent<Text>().text = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect).ToString();
 
             // Start becomes usable once bags owned reach the level's customer count, which mirrors
@@ -927,11 +923,9 @@ public class LevelTargetScript : MonoBehaviour
         if (PlayerPrefs.GetInt("Robot" + StaticVariables.CatergorySelect) >= 0 &&
             PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 400)
         {
-            int totalCoins;
             PlayerPrefs.SetInt("Robot" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("Robot" + StaticVariables.CatergorySelect) + 1);
             RobotText.GetComponent<Text>().text = PlayerPrefs.GetInt("Robot" + StaticVariables.CatergorySelect).ToString();
-            totalCoins = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect);
-            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, totalCoins - 400);
+            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) - 400);
             TotalCoinsText.GetComponent<Text>().text = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect).ToString();
             TopRobotsText.GetComponent<Text>().text = PlayerPrefs.GetInt("Robot" + StaticVariables.CatergorySelect).ToString();
         }
@@ -956,11 +950,9 @@ public class LevelTargetScript : MonoBehaviour
         if (PlayerPrefs.GetInt("Candy" + StaticVariables.CatergorySelect) >= 0 &&
             PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 200)
         {
-            int totalCoins;
             PlayerPrefs.SetInt("Candy" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("Candy" + StaticVariables.CatergorySelect) + 1);
             CandiesText.GetComponent<Text>().text = PlayerPrefs.GetInt("Candy" + StaticVariables.CatergorySelect).ToString();
-            totalCoins = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect);
-            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, totalCoins - 200);
+            PlayerPrefs.SetInt("TotalCoins" + StaticVariables.CatergorySelect, PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) - 200);
             TotalCoinsText.GetComponent<Text>().text = PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect).ToString();
             TopCandiesText.GetComponent<Text>().text = PlayerPrefs.GetInt("Candy" + StaticVariables.CatergorySelect).ToString();
             
