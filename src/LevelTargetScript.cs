@@ -265,7 +265,7 @@ public class LevelTargetScript : MonoBehaviour
                     // on the child order set in the scene.
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 500)
                     {
-                        AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        AtmMenu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -286,7 +286,7 @@ public class LevelTargetScript : MonoBehaviour
                     AtmMenu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 500)
                     {
-                        AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        AtmMenu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -305,7 +305,7 @@ public class LevelTargetScript : MonoBehaviour
                     AtmMenu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 500)
                     {
-                        AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        AtmMenu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -324,7 +324,7 @@ public class LevelTargetScript : MonoBehaviour
                     AtmMenu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 500)
                     {
-                        AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        AtmMenu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -345,7 +345,7 @@ public class LevelTargetScript : MonoBehaviour
                 BarCodeMenu.SetActive(true);
                 if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 700)
                 {
-                    BarCodeMenu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                    BarCodeMenu.transform.GetChild(2).gameObject.SetActive(false);
                     BuyNowBtn.SetActive(false);
                     CoinsBuyBtn.SetActive(true);
                     NotEnoughText.SetActive(true);
@@ -366,7 +366,7 @@ public class LevelTargetScript : MonoBehaviour
                     NFCMEnu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
-                        NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        NFCMEnu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -385,7 +385,7 @@ public class LevelTargetScript : MonoBehaviour
                     NFCMEnu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
-                        NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        NFCMEnu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -404,7 +404,7 @@ public class LevelTargetScript : MonoBehaviour
                     NFCMEnu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
-                        NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        NFCMEnu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -423,7 +423,7 @@ public class LevelTargetScript : MonoBehaviour
                     NFCMEnu.SetActive(true);
                     if (PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) < 1000)
                     {
-                        NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(false);
+                        NFCMEnu.transform.GetChild(2).gameObject.SetActive(false);
                         BuyNowBtn.SetActive(false);
                         CoinsBuyBtn.SetActive(true);
                         NotEnoughText.SetActive(true);
@@ -727,7 +727,7 @@ public class LevelTargetScript : MonoBehaviour
 
         if (!buycoinsClickFirst)
         {
-            StartCoroutine("PopupAnimation2", SpecialPopup.gameObject);
+            StartCoroutine("PopupAnimation2", SpecialPopup);
             buycoinsClickFirst = true;
         }
         else

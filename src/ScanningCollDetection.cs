@@ -34,7 +34,7 @@ public class ScanningCollDetection : MonoBehaviour
             this.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = this.BarCode2;
 
             // The bag slides to local x -206 in 0.5s.
-            iTween.MoveTo(ShopperBag.gameObject, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
+            iTween.MoveTo(ShopperBag, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
            
 
             // Disabling the collider makes each item scan once; nothing in this class turns it
@@ -49,7 +49,7 @@ public class ScanningCollDetection : MonoBehaviour
         {
             this.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = this.BarCode2;
 
-            iTween.MoveTo(ShopperBag.gameObject, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
+            iTween.MoveTo(ShopperBag, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
             StartCoroutine("BarCodeAnim", this.gameObject);
             this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
             StartCoroutine("SetItemPriceAndTotalPrice");
@@ -58,7 +58,7 @@ public class ScanningCollDetection : MonoBehaviour
         {
             this.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = this.BarCode2;
 
-            iTween.MoveTo(ShopperBag.gameObject, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
+            iTween.MoveTo(ShopperBag, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
             StartCoroutine("BarCodeAnim", this.gameObject);
             this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
             StartCoroutine("SetItemPriceAndTotalPrice");
@@ -67,7 +67,7 @@ public class ScanningCollDetection : MonoBehaviour
         {
             this.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = this.BarCode2;
 
-            iTween.MoveTo(ShopperBag.gameObject, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
+            iTween.MoveTo(ShopperBag, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
             StartCoroutine("BarCodeAnim", this.gameObject);
             this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
             StartCoroutine("SetItemPriceAndTotalPrice");
@@ -76,7 +76,7 @@ public class ScanningCollDetection : MonoBehaviour
         {
             this.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = this.BarCode2;
 
-            iTween.MoveTo(ShopperBag.gameObject, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
+            iTween.MoveTo(ShopperBag, iTween.Hash("x", -206, "time", 0.5f, "easeType", iTween.EaseType.linear, "islocal", true));
             StartCoroutine("BarCodeAnim", this.gameObject);
             this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
             StartCoroutine("SetItemPriceAndTotalPrice");

@@ -113,7 +113,7 @@ public class StoreScript : MonoBehaviour, IinAppPurchaseEvents
 
     public void PlayScalingPingPongStart()
     {
-        StartCoroutine("PlayScalingPingPong", specialCoinsBtn.gameObject);    
+        StartCoroutine("PlayScalingPingPong", specialCoinsBtn);    
     }
 
     IEnumerator PlayScalingPingPong(GameObject image)
@@ -440,21 +440,21 @@ public class StoreScript : MonoBehaviour, IinAppPurchaseEvents
     {
         if (StaticVariables.CurrentLevel == 3 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 500)
         {
-            AtmMenu.transform.GetChild(2).transform.gameObject.SetActive(true);
+            AtmMenu.transform.GetChild(2).gameObject.SetActive(true);
             BuyNowBtn.SetActive(true);
             CoinsBuyBtn.SetActive(false);
             NotEnoughText.SetActive(false);
         }
         else if(StaticVariables.CurrentLevel == 5 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 700)
         {
-            BarCodeMenu.transform.GetChild(2).transform.gameObject.SetActive(true);
+            BarCodeMenu.transform.GetChild(2).gameObject.SetActive(true);
             BuyNowBtn.SetActive(true);
             CoinsBuyBtn.SetActive(false);
             NotEnoughText.SetActive(false);
         }
         else if (StaticVariables.CurrentLevel == 8 && PlayerPrefs.GetInt("TotalCoins" + StaticVariables.CatergorySelect) >= 1000)
         {
-            NFCMEnu.transform.GetChild(2).transform.gameObject.SetActive(true);
+            NFCMEnu.transform.GetChild(2).gameObject.SetActive(true);
             BuyNowBtn.SetActive(true);
             CoinsBuyBtn.SetActive(false);
             NotEnoughText.SetActive(false);
@@ -662,7 +662,7 @@ public class StoreScript : MonoBehaviour, IinAppPurchaseEvents
             StorePopup.SetActive(false);
             LevelTarget.SetActive(false);
 
-            StartCoroutine("SpecialOfferPopupAnimation", SpecialPopup.gameObject);
+            StartCoroutine("SpecialOfferPopupAnimation", SpecialPopup);
         }
     }
 
@@ -702,7 +702,7 @@ public class StoreScript : MonoBehaviour, IinAppPurchaseEvents
         else
         {
 
-            StartCoroutine("PopupReverseSpecialOffer", SpecialPopup.gameObject);
+            StartCoroutine("PopupReverseSpecialOffer", SpecialPopup);
             StorePopup.transform.localPosition = new Vector3(0, 0, 0);
         }
     }
